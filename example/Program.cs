@@ -2,9 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Workflow.Activities;
 using System.Workflow.Runtime;
+using MIBERA;
 using MIBERA.Workflow.DocumentBase;
 
-namespace MIBERA.Example
+namespace OrderWorkflow.Example
 {
     /// <summary>
     /// Does the web server's part for MyWorkflow: takes the initiator and the posted form from the

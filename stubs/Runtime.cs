@@ -40,8 +40,8 @@ namespace System.Workflow.Runtime
         public event EventHandler<WorkflowEventArgs> WorkflowTerminated;
 
         /// <summary>
-        /// The engine uses only an ExternalDataExchangeService, to which it hands its events'
-        /// instances.
+        /// Of the services, the engine uses only an ExternalDataExchangeService: the events that it
+        /// receives go to this runtime's instances.
         /// </summary>
         public void AddService(object service)
         {

@@ -6,7 +6,7 @@ using MIBERA;
 using MIBERA.Workflow.DocumentBase;
 using Xunit;
 
-namespace MIBERA.Tests
+namespace OrderWorkflow.Tests
 {
     /// <summary>
     /// Runs MyWorkflow as the host does. The log holds each hand-over (user name, and "may edit"
